@@ -230,7 +230,7 @@ namespace USBLibrary
 
 		public bool Disconnect()
 		{
-			return USB.unsafe_CloseHandle(USB.HidHandle) == 0 ? true : false;
+			return USB.unsafe_CloseHandle(USB.HidHandle) != 0 ? true : false;
 		}
 
 

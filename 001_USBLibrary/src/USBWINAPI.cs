@@ -317,6 +317,30 @@ namespace USBLibrary
 			}
 		}
 
+		public bool unsafe_WriteFileEx(IntPtr hFile, byte[] lpBuffer, uint nNumberOfBytesToWrite, ref NativeOverlapped lpOverlapped, WriteFileCompletionDelegate lpCompletionRoutine)
+		{
+			try
+			{
+				return WriteFileEx(hFile, lpBuffer, nNumberOfBytesToWrite, ref lpOverlapped, lpCompletionRoutine);
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+
+		public bool unsafe_ReadFileEx(IntPtr hFile, ref byte[] lpBuffer, uint nNumberOfBytesToRead, ref NativeOverlapped lpOverlapped, ReadFileCompletionDelegate lpCompletionRoutine)
+		{
+			try
+			{
+				return ReadFileEx(hFile, lpBuffer, nNumberOfBytesToRead, ref lpOverlapped, lpCompletionRoutine);
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+
 		public unsafe byte[] unsafe_ReadFile(int readFileLength)
 		{
 			try

@@ -1,3 +1,4 @@
+using static Lanrivel.Lanrivel;
 using System;
 using System.Windows.Forms;
 

@@ -1,3 +1,4 @@
+using static Lanrivel.Lanrivel;
 using Lanrivel;
 using Lanrivel.Threads;
 using System.Windows.Forms;
@@ -98,20 +99,15 @@ namespace Lanrivel.Threads
 
         private void bulkWriteFiles_DoWork(object sender, DoWorkEventArgs e)
         {
-            // Idx counts every entry, skipped ones included, so it stays equal to the list
-            // position passed on as the slot index.
-            int Idx=-1;
             bool tryagain = true;
             foreach (MessageItem mi in messageInfo)
             {
-                Idx++;
-                // Entries whose path equals skipString are not written, but they still use up an
-                // index.
+                // Entries whose path equals skipString are not written.
                 if (!mi.Path.Equals(skipString))
                 {
                     if (BulkReadItemUpdate != null)
                     {
-                        BulkReadItemUpdate(Idx);
+                        BulkReadItemUpdate(mi.Index);
                     }
                     tryagain = true;
                     writeThread = null;
@@ -126,7 +122,7 @@ namespace Lanrivel.Threads
                         {
                             tryagain = false;
                         }
-                        writeThread = new WriteThread(mi.Path, Idx, usb, mi.UpdateEvent, mi.ErrorEvent, mi.SuccessEvent, threadFinished, writeWait, eraseWait);
+                        writeThread = new WriteThread(mi.Path, mi.Index, usb, mi.UpdateEvent, mi.ErrorEvent, mi.SuccessEvent, threadFinished, writeWait, eraseWait);
                         writeThread.Run();
                         while (writeThread.IsBusy())
                         {

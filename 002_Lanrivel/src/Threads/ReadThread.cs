@@ -1,3 +1,4 @@
+using static Lanrivel.Lanrivel;
 using Lanrivel;
 using System;
 using System.ComponentModel;

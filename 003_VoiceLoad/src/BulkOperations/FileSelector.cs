@@ -76,7 +76,7 @@ namespace VoiceLoad.BulkOperations
 
         public void GetValues(ref int MessageIndex, ref string filePath, bool getIndexAlways)
         {
-            if (checkBoxUse.Checked == false || getIndexAlways == true)
+            if (checkBoxUse.Checked == true || getIndexAlways == true)
             {
                 MessageIndex = myMessageIndex;
             }

@@ -74,15 +74,6 @@ namespace Lanrivel {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to The file is larger than a message slot..
-        /// </summary>
-        internal static string ErrorFileTooLarge {
-            get {
-                return ResourceManager.GetString("ErrorFileTooLarge", resourceCulture);
-            }
-        }
-
-        /// <summary>
         ///   Looks up a localized string similar to The panel did not answer in time. {0}.
         /// </summary>
         internal static string ErrorReadTimeout {

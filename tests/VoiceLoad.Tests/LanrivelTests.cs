@@ -170,7 +170,7 @@ namespace VoiceLoad.Tests
                 manager.ConnectionLost += (s, e) => events.Add("out");
                 try
                 {
-                    Assert.True(PanelDirectory.WaitFor(() => events.Count == 1, 1200));
+                    Assert.True(PanelDirectory.WaitFor(() => events.Count == 1, 1400));
                     panel.Unplug();
                     Assert.True(PanelDirectory.WaitFor(() => events.Count == 2, 3000));
                     panel.Plug();

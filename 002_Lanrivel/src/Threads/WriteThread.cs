@@ -77,10 +77,6 @@ namespace Lanrivel.Threads
             {
                 FileOperations.SetFileIndex(_messageIndex, ref startingFlashAddress, ref maxFlashSize);
                 byte[] fileBytes = FileOperations.ConvertFileToBytes(_fileLocation);
-                if ((ulong)fileBytes.Length > maxFlashSize)
-                {
-                    throw new Exception(Resource1.ErrorFileTooLarge);
-                }
                 for (int offset = 0; offset < fileBytes.Length && !writeFile.CancellationPending; offset += ERASE_BLOCK_SIZE)
                 {
                     SendBlock(Resource1.EraseBMPacketString, startingFlashAddress + (ulong)offset, fileBytes, offset, 0, eraseWait);

@@ -144,7 +144,7 @@ static void flash_write(int fd, long address, const uint8_t *data, long length)
 			pwrite(fd, erased, length - at < (long)sizeof erased ? length - at : (long)sizeof erased, address + at);
 }
 
-/* Carries out one request report and queues the panel's answer. */
+/* Carries out one request report (at least the 14 bytes up to the size) and queues the panel's answer. */
 static void answer_request(device_handle *dev, int fd, const uint8_t *report, uint32_t length)
 {
 	const char *command = (const char *)report + 2;
@@ -154,8 +154,6 @@ static void answer_request(device_handle *dev, int fd, const uint8_t *report, ui
 	uint8_t data[256 + 1];
 	int i;
 
-	if (length < 14 || report[1] < 12)
-		return;
 	if (memcmp(command, READ_BLOCK, 8) == 0) {
 		flash_read(fd, address, data, size);
 		for (i = 0; i < size; i++)
@@ -301,7 +299,8 @@ int WriteFileEx(intptr_t handle, const uint8_t *buffer, uint32_t length, void *o
 	if (dev && device_file(dev->name, path, sizeof path))
 		fd = open(path, O_RDWR);
 	if (fd >= 0) {
-		answer_request(dev, fd, buffer, length);
+		if (length >= 14 && buffer[1] >= 12)
+			answer_request(dev, fd, buffer, length);
 		close(fd);
 	} else if (dev) {
 		last_error = ERROR_DEVICE_NOT_CONNECTED;

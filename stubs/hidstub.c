@@ -8,7 +8,8 @@
  * An opened device acts as the panel: its file is the message flash (FF past its end) and it
  * answers the read block, erase block and write block requests (see ../shared/DESIGN.md).
  * WriteFileEx/ReadFileEx queue their completion routine for the calling thread; an alertable
- * SleepEx on that thread runs what is queued and returns at once.
+ * SleepEx on that thread runs what is queued and returns at once. The last error is kept in
+ * errno, where Mono saves it after a call marked SetLastError.
  */
 #include <dirent.h>
 #include <errno.h>
@@ -63,7 +64,7 @@ static char devices[MAX_DEVICES][256];
 static int device_count;
 static device_handle handles[MAX_HANDLES];
 
-static __thread uint32_t last_error;
+#define last_error errno
 static __thread struct { completion_routine routine; uint32_t transferred; void *overlapped; } queued[MAX_QUEUED];
 static __thread int queued_count;
 
@@ -200,6 +201,12 @@ int SetupDiGetClassDevs(GUID *guid, int *enumerator, int *parent, int flags)
 		closedir(dir);
 	qsort(devices, device_count, sizeof devices[0], compare_names);
 	pthread_mutex_unlock(&lock);
+	return 1;
+}
+
+/* There is one device list, which the next SetupDiGetClassDevs replaces; nothing is held per set. */
+int SetupDiDestroyDeviceInfoList(int set)
+{
 	return 1;
 }
 
@@ -343,11 +350,21 @@ int ReadFileEx(intptr_t handle, uint8_t *buffer, uint32_t length, void *overlapp
 	return connected;
 }
 
-int ReadFile(int handle, uint8_t *buffer, int length, int *read, void *overlapped)
+/* Completes at once; an overlapped read keeps its byte count in the structure's second word
+ * (InternalHigh), where GetOverlappedResult finds it. */
+int ReadFile(int handle, uint8_t *buffer, int length, int *read, uintptr_t *overlapped)
 {
 	int connected;
 	*read = take_answer(handle, buffer, length, &connected);
+	if (overlapped)
+		overlapped[1] = (uintptr_t)*read;
 	return connected && *read > 0;
+}
+
+int GetOverlappedResult(int handle, const uintptr_t *overlapped, int *transferred, int wait)
+{
+	*transferred = (int)overlapped[1];
+	return 1;
 }
 
 uint32_t SleepEx(uint32_t milliseconds, int alertable)

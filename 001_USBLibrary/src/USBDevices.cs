@@ -199,6 +199,11 @@ namespace USBLibrary
 				// Call the SetupDiEnumDeviceInterfaces and then call the SetupDiGetDeviceInterfaceDetail to
 				// get the device path in an unsafe way.
 				iSetupDiEnumDeviceInterfaces = USB.unsafe_SetupDiEnumDeviceInterfaces(myDeviceInterfaceIndex);
+				// The pass past the last interface has no path to list.
+				if (iSetupDiEnumDeviceInterfaces == 0)
+				{
+					break;
+				}
 				// The first call only gets the required size; the second passes it as the buffer
 				// size to fetch the path.
 				USB.unsafe_SetupDiGetDeviceInterfaceDetail(ref iSetupDiGetDeviceInterfaceDetail, 0);
@@ -230,6 +235,7 @@ namespace USBLibrary
 
 		public bool Disconnect()
 		{
+			connectionState = false;
 			return USB.unsafe_CloseHandle(USB.HidHandle) != 0 ? true : false;
 		}
 
@@ -289,7 +295,11 @@ namespace USBLibrary
 					USB.unsafe_SetupDiGetDeviceInterfaceDetail(ref iSetupDiGetDeviceInterfaceDetail, 0);
 					USB.unsafe_SetupDiGetDeviceInterfaceDetailx(ref iSetupDiGetDeviceInterfaceDetail, 0);
 					// Connected reflects only that a path matched; whether the open worked shows
-					// in HidHandle.
+					// in HidHandle. A handle left open by an earlier Connect is closed first.
+					if (USB.HidHandle != -1)
+					{
+						USB.unsafe_CloseHandle(USB.HidHandle);
+					}
 					USB.unsafe_CreateFile(devicePath);        //Returns a handle for the open file IF successfull.
 
 					break;  // Found device so stop.

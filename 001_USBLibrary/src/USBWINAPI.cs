@@ -92,6 +92,9 @@ namespace USBLibrary
 		private static extern unsafe Int32 SetupDiGetClassDevs(ref GUID lpHidGuid, int* Enumerator, int* hwndParent, int Flags);
 
 		[DllImport("setupapi.dll", SetLastError = true)]
+		private static extern Int32 SetupDiDestroyDeviceInfoList(Int32 DeviceInfoSet);
+
+		[DllImport("setupapi.dll", SetLastError = true)]
 		private static extern Int32 SetupDiEnumDeviceInterfaces(Int32 DeviceInfoSet, Int32 DeviceInfoData, ref GUID lpHidGuid, Int32 MemberIndex, ref SP_DEVICE_INTERFACE_DATA lpDeviceInterfaceData);
 
 		[DllImport("setupapi.dll", SetLastError = true)]
@@ -112,7 +115,7 @@ namespace USBLibrary
 
 		public delegate void WriteFileCompletionDelegate(uint dwErrorCode, uint dwNumberOfBytesTransfered, ref System.Threading.NativeOverlapped lpOverlapped);
 
-		[DllImport("kernel32.dll")]
+		[DllImport("kernel32.dll", SetLastError = true)]
 		private static extern bool WriteFileEx(IntPtr hFile, byte[] lpBuffer, uint nNumberOfBytesToWrite, [In] ref System.Threading.NativeOverlapped lpOverlapped, WriteFileCompletionDelegate lpCompletionRoutine);
 
 		[DllImport("Kernel32.dll")]
@@ -126,9 +129,12 @@ namespace USBLibrary
 
 
 		[DllImport("kernel32.dll", SetLastError = true)]
-		private static extern unsafe bool ReadFile(Int32 hFile, byte[] lpBuffer, Int32 nNumberOfBytesToRead, ref Int32 lpNumberOfBytesRead, int* ptr);
+		private static extern unsafe bool ReadFile(Int32 hFile, byte* lpBuffer, Int32 nNumberOfBytesToRead, ref Int32 lpNumberOfBytesRead, int* ptr);
 
-		[DllImport("kernel32.dll")]
+		[DllImport("kernel32.dll", SetLastError = true)]
+		private static extern unsafe bool GetOverlappedResult(Int32 hFile, NativeOverlapped* lpOverlapped, ref Int32 lpNumberOfBytesTransferred, bool bWait);
+
+		[DllImport("kernel32.dll", SetLastError = true)]
 		private static extern bool ReadFileEx(IntPtr hFile, [Out] byte[] lpBuffer, uint nNumberOfBytesToRead, [In] ref System.Threading.NativeOverlapped lpOverlapped, ReadFileCompletionDelegate lpCompletionRoutine);
 
 
@@ -158,6 +164,7 @@ namespace USBLibrary
 		private const UInt32 FILE_SHARE_WRITE = 0x00000002;
 		private const UInt32 FILE_FLAG_OVERLAPPED = 0x40000000;
 		private const Int32 OPEN_EXISTING = 3;
+		private const Int32 ERROR_IO_PENDING = 997;
 
 		/// <summary>
 		/// Holds -1 until unsafe_SetupDiGetClassDevs runs; the enumerate and detail calls use
@@ -199,7 +206,12 @@ namespace USBLibrary
 		public unsafe Int32 unsafe_SetupDiGetClassDevs()
 		{
 			// PRESENT limits the set to attached devices; INTERFACEDEVICE makes the GUID an
-			// interface class. Failure returns -1.
+			// interface class. Failure returns -1. The set of the previous enumeration is released
+			// before this one replaces it.
+			if (hDevInfo != -1)
+			{
+				SetupDiDestroyDeviceInfoList(hDevInfo);
+			}
 			hDevInfo = SetupDiGetClassDevs(ref MYGUID,null, null, DIGCF_INTERFACEDEVICE | DIGCF_PRESENT);
 			return hDevInfo;
 		}
@@ -301,9 +313,9 @@ namespace USBLibrary
 			{
 				// Messages longer than the 255-char capacity are cut off.
 				StringBuilder sbError = new StringBuilder(255);
-				// Reads the thread's current error code, so this must follow the failing call with
-				// no other API call in between.
-				Int32 errorcode = GetLastError();
+				// The error code the runtime saved right after the last call marked SetLastError,
+				// so nothing the runtime calls in between can overwrite it.
+				Int32 errorcode = Marshal.GetLastWin32Error();
 				Int32 FORMAT_MESSAGE_FROM_SYSTEM = 0x1000;
 
 				// Language 0 lets the system choose the language. If no message exists, the result
@@ -347,9 +359,18 @@ namespace USBLibrary
 			{
 				Int32 bytesRead = 0;
 				byte[] byteBuffer = new byte[readFileLength];
+				bool read;
+				// The handle is opened for overlapped I/O, so the read gets its own overlapped
+				// structure and waits for its result; the buffer stays fixed until then.
+				NativeOverlapped readOverlapped = new NativeOverlapped();
+				fixed (byte* buffer = byteBuffer)
+				{
+					read = (ReadFile(HidHandle, buffer, readFileLength, ref bytesRead, (int*)&readOverlapped) || Marshal.GetLastWin32Error() == ERROR_IO_PENDING)
+						&& GetOverlappedResult(HidHandle, &readOverlapped, ref bytesRead, true);
+				}
 				// On success the buffer is trimmed to bytesRead. For example, a 65-byte request
 				// that reads 9 gives a 9-byte array. Failure returns null.
-				if (ReadFile(HidHandle, byteBuffer, readFileLength, ref bytesRead, null))
+				if (read)
 				{
 					Array.Resize(ref byteBuffer, bytesRead);
 					return byteBuffer;

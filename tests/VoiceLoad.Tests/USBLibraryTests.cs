@@ -23,7 +23,7 @@ namespace VoiceLoad.Tests
                 var usb = new USBDevices("vid_1234", "_abcd");
                 Assert.True(usb.Connected);
                 Assert.Contains(PanelDirectory.PanelName, usb.USBDevicePath);
-                Assert.Equal(3, usb.getDevices(false).Count(d => d.StartsWith(@"\\?\hid#")));
+                Assert.Equal(3, usb.getDevices(false).Count);
                 Assert.Equal(2, usb.getDevices(true).Count);
 
                 byte[] request = new byte[usb.GetOutputReportByteLength()];
@@ -47,6 +47,7 @@ namespace VoiceLoad.Tests
                 Assert.Equal(flash.Skip(0x210).Take(8), answer.Skip(2).Take(8));
                 Assert.Equal((byte)(0x02 + 0x10 + 8 + flash.Skip(0x210).Take(8).Sum(b => b)), answer[10]);
                 Assert.True(usb.Disconnect());
+                Assert.False(usb.Connected);
             }
         }
 

@@ -76,6 +76,13 @@ namespace VoiceLoad.Tests
                 {
                     manager.ReadMessage(7, panel.TempFile("none.ske1"), 500);
                     Assert.Equal("error: The message slot is empty.", NextReport());
+
+                    // An item with no error callback is still not told that its read succeeded.
+                    string done = null;
+                    var items = new List<MessageItem> { new MessageItem(7, panel.TempFile("none.ske1"), message => reports.Add(message), null, (max, current) => { }) };
+                    manager.ReadAllMessages(items, "*skip*", message => done = message, 500);
+                    Assert.True(PanelDirectory.WaitFor(() => done != null, 20000));
+                    Assert.Empty(reports);
                 }
                 finally
                 {
@@ -151,6 +158,21 @@ namespace VoiceLoad.Tests
                     manager.CancelThreads();
                     Assert.Equal("error: Operation Cancelled", NextReport());
                     Assert.True(progress < 600000);
+
+                    // A cancel in the pause after one file of a bulk write starts no other file.
+                    string done = null;
+                    var items = new List<MessageItem>
+                    {
+                        new MessageItem(2, panel.MessageFile("a.ske1", 100, 2), message => reports.Add(message), null, (max, current) => { }),
+                        new MessageItem(3, panel.MessageFile("b.ske1", 100, 3), message => reports.Add(message), null, (max, current) => { }),
+                    };
+                    manager.WriteAllMessages(items, "*skip*", message => done = message, 500, 500);
+                    Assert.Equal("Write File Completed successfully!", NextReport());
+                    System.Threading.Thread.Sleep(1500);
+                    manager.CancelThreads();
+                    Assert.True(PanelDirectory.WaitFor(() => done != null, 20000));
+                    Assert.Equal("Operation Cancelled", done);
+                    Assert.True(panel.Slot(3, 100).All(b => b == 0xFF));
                 }
                 finally
                 {

@@ -147,6 +147,11 @@ namespace Lanrivel.Threads
                     }
                     // allow microcontroller to finish write op and jumpt to MAIN method
                     usb.SleepEx(5000, true);
+                    // A cancel during this pause ends the batch before the next file starts.
+                    if (cancelOperation)
+                    {
+                        throw new Exception("Operation Cancelled");
+                    }
 
                 }
             }

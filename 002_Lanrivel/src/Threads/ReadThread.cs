@@ -91,10 +91,13 @@ namespace Lanrivel.Threads
             {
                 threadFinished();
             }
-            if (e.Error != null && ReportError!=null)
+            if (e.Error != null)
             {
                 failed = true;
-                ReportError(e.Error.Message);
+                if (ReportError != null)
+                {
+                    ReportError(e.Error.Message);
+                }
             }
             else if (ReportSuccess != null)
             {

@@ -235,7 +235,7 @@ namespace VoiceLoad
             try
             {
                 openFileDialogLoadConfig.InitialDirectory = Path.GetDirectoryName(Application.ExecutablePath);
-                openFileDialogLoadConfig.ShowDialog();
+                if (openFileDialogLoadConfig.ShowDialog() == DialogResult.Cancel) { return; }
                 ParseConfigurationFile(openFileDialogLoadConfig.FileName);
                 DisplayMessages();
             }
@@ -434,6 +434,7 @@ namespace VoiceLoad
                 // for someone to press OK.
                 DoClose(2);
                 MessageBox.Show("There was an error starting 'bulk read'");
+                ToggleButtons(true);
             }
         }
 
@@ -502,9 +503,8 @@ namespace VoiceLoad
                             MessageBox.Show(selector.GetMessageStringAtLocation(index) + " is used multiple times, please fix and re-run");
                             ToggleButtons(true);
                             worked = false;
-                            // The break only leaves the inner loop. The slot is still added, and
-                            // the remaining selectors are still checked.
-                            break;
+                            // The first duplicate ends the check, so it is reported once.
+                            return fileMessages;
                         }
                     }
                     fileMessages.Add(new MessageItem(index, filename, selector.GetReportSuccess(), selector.GetReportError(), selector.GetProgressChanged()));

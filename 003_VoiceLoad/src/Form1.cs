@@ -200,7 +200,7 @@ namespace VoiceLoad
         {
             try
             {
-                openFileDialog1.ShowDialog();
+                if (openFileDialog1.ShowDialog() == DialogResult.Cancel) { return; }
                 textBoxFileName.Text = openFileDialog1.FileName;
             }
             catch (Exception ex)
@@ -473,6 +473,7 @@ namespace VoiceLoad
                 // while the dialog is open.
                 devices = new ViewDevices(usbManager, usbManager.VendorID, usbManager.ProductID);
                 devices.ShowDialog();
+                devices.Dispose();
             }
             catch (Exception ex)
             {
@@ -500,6 +501,7 @@ namespace VoiceLoad
             }
             catch (Exception)
             {
+                UpdateRunningStatus(false);
                 MessageBox.Show(Resource1.MessageReadError, Resource1.ErrorMessageRead, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
@@ -526,6 +528,7 @@ namespace VoiceLoad
             }
             catch (Exception)
             {
+                UpdateRunningStatus(false);
                 MessageBox.Show(Resource1.ErrorMessageWrite);
             }
         }
@@ -559,6 +562,7 @@ namespace VoiceLoad
             {
                 BulkOperationForm b = new BulkOperationForm(usbManager, GetBulkMessages(), false);
                 b.ShowDialog();
+                b.Dispose();
                 usbManager.ForceStartCheckingConnection();
             }
             catch (Exception)
@@ -592,10 +596,9 @@ namespace VoiceLoad
     public static class HelpDisplay
     {
         /// <summary>
-        /// The path is relative, so File.Exists and Help.ShowHelp resolve it against the current
-        /// directory.
+        /// The help file lies beside the executable, whatever the current directory is.
         /// </summary>
-        private static string url = @".\VoiceLoadHelp.chm";
+        private static string url = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "VoiceLoadHelp.chm");
         private static HelpNavigator navigator = HelpNavigator.TopicId;
 
         public static void ShowHelp(Control parent)
@@ -607,9 +610,8 @@ namespace VoiceLoad
             }
             else
             {
-                // Remove(0, 1) drops the leading '.', so an executable in C:\Tools gives
-                // C:\Tools\VoiceLoadHelp.chm.
-                MessageBox.Show("Could not file help file at: " + System.IO.Path.GetDirectoryName(Application.ExecutablePath) + url.Remove(0, 1));
+                // An executable in C:\Tools gives C:\Tools\VoiceLoadHelp.chm.
+                MessageBox.Show("Could not file help file at: " + url);
             }
         }
     }

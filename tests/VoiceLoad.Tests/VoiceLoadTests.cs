@@ -57,6 +57,25 @@ namespace VoiceLoad.Tests
             Assert.Equal("*SKIP*", file);
             row.GetValues(ref index, ref file, true);
             Assert.Equal(2, index);
+
+            // Browsing from an empty file box opens the dialog; a cancel keeps the box as it was.
+            TextBox box = Field<TextBox>(row, "textBoxFileName");
+            box.Text = "";
+            var opened = new List<string>();
+            var closeDialog = new System.Windows.Forms.Timer { Interval = 200 };
+            closeDialog.Tick += (s, e) =>
+            {
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    opened.Add(dialog.Text);
+                    dialog.Close();
+                }
+            };
+            closeDialog.Start();
+            Click(row, "buttonFindFile_Click");
+            closeDialog.Stop();
+            Assert.NotEmpty(opened);
+            Assert.Equal("", box.Text);
         }
 
         [Fact]

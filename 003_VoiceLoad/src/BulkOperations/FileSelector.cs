@@ -140,15 +140,21 @@ namespace VoiceLoad.BulkOperations
         private void buttonFindFile_Click(object sender, EventArgs e)
         {
             // On the first browse, the dialog is seeded from the typed path. Later browses keep
-            // the dialog's last choice. A relative path resolves against the current directory.
-            if (openFileDialog1.FileName == defaultFileName)
+            // the dialog's last choice. A relative path resolves against the current directory;
+            // an empty or invalid one seeds nothing.
+            try
             {
-                openFileDialog1.FileName = Path.GetFileName(Path.GetFullPath(textBoxFileName.Text));
+                if (openFileDialog1.FileName == defaultFileName)
+                {
+                    openFileDialog1.FileName = Path.GetFileName(Path.GetFullPath(textBoxFileName.Text));
+                }
+                openFileDialog1.InitialDirectory = Path.GetDirectoryName(Path.GetFullPath(textBoxFileName.Text));
             }
-            openFileDialog1.InitialDirectory = Path.GetDirectoryName(Path.GetFullPath(textBoxFileName.Text));
-            openFileDialog1.ShowDialog();
-            // The result of ShowDialog is not checked. After a cancel, the dialog's current
-            // FileName is still written back.
+            catch (Exception)
+            {
+            }
+            // A cancel leaves the file box as it was.
+            if (openFileDialog1.ShowDialog() == DialogResult.Cancel) { return; }
             textBoxFileName.Text = openFileDialog1.FileName;
             checkIfFileExists(textBoxFileName.Text);
         }

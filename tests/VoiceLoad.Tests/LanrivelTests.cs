@@ -79,7 +79,7 @@ namespace VoiceLoad.Tests
 
                     // An item with no error callback is still not told that its read succeeded.
                     string done = null;
-                    var items = new List<MessageItem> { new MessageItem(7, panel.TempFile("none.ske1"), message => reports.Add(message), null, (max, current) => { }) };
+                    var items = new List<MessageItem> { new MessageItem(7, panel.TempFile("none.ske1"), message => { lock (reports) reports.Add(message); }, null, (max, current) => { }) };
                     manager.ReadAllMessages(items, "*skip*", message => done = message, 500);
                     Assert.True(PanelDirectory.WaitFor(() => done != null, 20000));
                     Assert.Empty(reports);
@@ -163,8 +163,8 @@ namespace VoiceLoad.Tests
                     string done = null;
                     var items = new List<MessageItem>
                     {
-                        new MessageItem(2, panel.MessageFile("a.ske1", 100, 2), message => reports.Add(message), null, (max, current) => { }),
-                        new MessageItem(3, panel.MessageFile("b.ske1", 100, 3), message => reports.Add(message), null, (max, current) => { }),
+                        new MessageItem(2, panel.MessageFile("a.ske1", 100, 2), message => { lock (reports) reports.Add(message); }, null, (max, current) => { }),
+                        new MessageItem(3, panel.MessageFile("b.ske1", 100, 3), message => { lock (reports) reports.Add(message); }, null, (max, current) => { }),
                     };
                     manager.WriteAllMessages(items, "*skip*", message => done = message, 500, 500);
                     Assert.Equal("Write File Completed successfully!", NextReport());

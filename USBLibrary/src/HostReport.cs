@@ -10,17 +10,17 @@ namespace USBLibrary
         /// </summary>
         internal bool Write(byte[] reportBuffer, int deviceHandle)
         {
-            bool waitForResponse = false;
+            bool success = false;
 
             try
             {
-                waitForResponse = ProtectedWrite(deviceHandle, reportBuffer);
+                success = ProtectedWrite(deviceHandle, reportBuffer);
             }
             catch
             {
             }
 
-            return waitForResponse;
+            return success;
         }
     }
 }

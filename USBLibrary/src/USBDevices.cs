@@ -191,8 +191,7 @@ namespace USBLibrary
 
 			var iSetupDiEnumDeviceInterfaces = -1;
 			var myDeviceInterfaceIndex = 0;
-			var iSetupDiGetDeviceInterfaceDetail = 0;
-			var Found = 0;
+			var requiredSize = 0;
 
 			while (iSetupDiEnumDeviceInterfaces != 0)
 			{
@@ -206,24 +205,20 @@ namespace USBLibrary
 				}
 				// The first call only gets the required size; the second passes it as the buffer
 				// size to fetch the path.
-				USB.unsafe_SetupDiGetDeviceInterfaceDetail(ref iSetupDiGetDeviceInterfaceDetail, 0);
-				USB.unsafe_SetupDiGetDeviceInterfaceDetailx(ref iSetupDiGetDeviceInterfaceDetail, iSetupDiGetDeviceInterfaceDetail);
+				USB.unsafe_SetupDiGetDeviceInterfaceDetail(ref requiredSize, 0);
+				USB.unsafe_SetupDiGetDeviceInterfaceDetailx(ref requiredSize, requiredSize);
 
 				if(useVendorID)
 				{
-					var stringSearch = vendorID;
-
 					// The search is case-sensitive, and "> 0" rejects a match at index 0.
-					if (USB.DevicePathName.IndexOf(stringSearch) > 0)
+					if (USB.DevicePathName.IndexOf(vendorID) > 0)
 					{
 						returnStrings.Add(USB.DevicePathName);
-						Found++;
 					}
 				}
 				else
 				{
 					returnStrings.Add(USB.DevicePathName);
-					Found++;
 				}
 
 				myDeviceInterfaceIndex++;
@@ -236,7 +231,7 @@ namespace USBLibrary
 		public bool Disconnect()
 		{
 			connectionState = false;
-			return USB.unsafe_CloseHandle(USB.HidHandle) != 0 ? true : false;
+			return USB.unsafe_CloseHandle(USB.HidHandle) != 0;
 		}
 
 
@@ -258,7 +253,7 @@ namespace USBLibrary
 
 			var iSetupDiEnumDeviceInterfaces = -1;
 			var myDeviceInterfaceIndex = 0;
-			var iSetupDiGetDeviceInterfaceDetail = 0;
+			var requiredSize = 0;
 
 
 			while (iSetupDiEnumDeviceInterfaces != 0)
@@ -266,8 +261,8 @@ namespace USBLibrary
 				// Call the SetupDiEnumDeviceInterfaces and then call the SetupDiGetDeviceInterfaceDetail to
 				// get the device path in an unsafe way.
 				iSetupDiEnumDeviceInterfaces = USB.unsafe_SetupDiEnumDeviceInterfaces(myDeviceInterfaceIndex);
-				USB.unsafe_SetupDiGetDeviceInterfaceDetail(ref iSetupDiGetDeviceInterfaceDetail, 0);
-				USB.unsafe_SetupDiGetDeviceInterfaceDetailx(ref iSetupDiGetDeviceInterfaceDetail, iSetupDiGetDeviceInterfaceDetail);
+				USB.unsafe_SetupDiGetDeviceInterfaceDetail(ref requiredSize, 0);
+				USB.unsafe_SetupDiGetDeviceInterfaceDetailx(ref requiredSize, requiredSize);
 
 				// Checks the VendorID and the ProductID.
 				var stringSearch = vendorID + "&pid" + productID;
@@ -291,9 +286,9 @@ namespace USBLibrary
 					// Call the SetupDiGetDeviceInterfaceDetail to
 					// get the device path in an unsafe way.
 					//  With the path name get a Handle to the device for access.
-					iSetupDiGetDeviceInterfaceDetail = 0;
-					USB.unsafe_SetupDiGetDeviceInterfaceDetail(ref iSetupDiGetDeviceInterfaceDetail, 0);
-					USB.unsafe_SetupDiGetDeviceInterfaceDetailx(ref iSetupDiGetDeviceInterfaceDetail, 0);
+					requiredSize = 0;
+					USB.unsafe_SetupDiGetDeviceInterfaceDetail(ref requiredSize, 0);
+					USB.unsafe_SetupDiGetDeviceInterfaceDetailx(ref requiredSize, 0);
 					// Connected reflects only that a path matched; whether the open worked shows
 					// in HidHandle. A handle left open by an earlier Connect is closed first.
 					if (USB.HidHandle != -1)

@@ -226,8 +226,7 @@ namespace USBLibrary
 				mySP_DEVICE_INTERFACE_DATA.cbSize = Marshal.SizeOf(mySP_DEVICE_INTERFACE_DATA);
 				// Returns 0 once memberIndex passes the last interface, which is what ends the
 				// callers' loops.
-				var iSetupDiEnumDeviceInterfaces = SetupDiEnumDeviceInterfaces(hDevInfo, 0, ref MYGUID, memberIndex,	ref mySP_DEVICE_INTERFACE_DATA);
-				return iSetupDiEnumDeviceInterfaces;
+				return SetupDiEnumDeviceInterfaces(hDevInfo, 0, ref MYGUID, memberIndex,	ref mySP_DEVICE_INTERFACE_DATA);
 			}
 			catch (Exception)
 			{
@@ -241,9 +240,8 @@ namespace USBLibrary
 			{
 				// Size query: with no buffer and size 0 the call fails and writes the byte count
 				// it needs into RequiredSize.
-				var iSetupDiGetDeviceInterfaceDetail = SetupDiGetDeviceInterfaceDetail(hDevInfo, ref mySP_DEVICE_INTERFACE_DATA,null, DeviceInterfaceDetailDataSize, ref RequiredSize,
+				return SetupDiGetDeviceInterfaceDetail(hDevInfo, ref mySP_DEVICE_INTERFACE_DATA,null, DeviceInterfaceDetailDataSize, ref RequiredSize,
 					null);
-				return iSetupDiGetDeviceInterfaceDetail;
 			}
 			catch (Exception)
 			{
@@ -259,11 +257,11 @@ namespace USBLibrary
 				myPSP_DEVICE_INTERFACE_DETAIL_DATA = new SP_DEVICE_INTERFACE_DETAIL_DATA();
 				// The expected cbSize differs between 32- and 64-bit processes. The second value
 				// is tried only if the first is rejected.
-				myPSP_DEVICE_INTERFACE_DETAIL_DATA.cbSize = 8;//x86
+				myPSP_DEVICE_INTERFACE_DETAIL_DATA.cbSize = 8;//x64
 				var iSetupDiGetDeviceInterfaceDetail = SetupDiGetDeviceInterfaceDetail(hDevInfo, ref mySP_DEVICE_INTERFACE_DATA, ref myPSP_DEVICE_INTERFACE_DETAIL_DATA, DeviceInterfaceDetailDataSize, ref RequiredSize, null);
 				if (iSetupDiGetDeviceInterfaceDetail == 0)
 				{
-					myPSP_DEVICE_INTERFACE_DETAIL_DATA.cbSize = 5; //x64
+					myPSP_DEVICE_INTERFACE_DETAIL_DATA.cbSize = 5; //x86
 					iSetupDiGetDeviceInterfaceDetail = SetupDiGetDeviceInterfaceDetail(hDevInfo, ref mySP_DEVICE_INTERFACE_DATA, ref myPSP_DEVICE_INTERFACE_DETAIL_DATA, DeviceInterfaceDetailDataSize, ref RequiredSize, null);
 				}
 				// Copied whether or not either call succeeded.
@@ -391,8 +389,7 @@ namespace USBLibrary
 		{
 			try
 			{
-				var iHidD_GetPreparsedData = HidD_GetPreparsedData(hObject, ref pPHIDP_PREPARSED_DATA);
-				return iHidD_GetPreparsedData;
+				return HidD_GetPreparsedData(hObject, ref pPHIDP_PREPARSED_DATA);
 			}
 			catch (Exception)
 			{

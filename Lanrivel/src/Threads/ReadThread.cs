@@ -112,11 +112,11 @@ namespace Lanrivel.Threads
 	        // bytes 00 00 01 2C give 300.
 	        ulong messageLength;
             ulong originalLength = 0;
-            byte[] fileByteStr;
-            ulong str_BlockAddr = startingFlashAddress;
+            byte[] fileBytes;
+            ulong blockAddress = startingFlashAddress;
 	        bool firstPass = false;
-	        bool retVal = ReadBMPacket(str_BlockAddr, 8,USBDev, maxWait);
-	        ulong block_count = 0;
+	        bool retVal = ReadBMPacket(blockAddress, 8,USBDev, maxWait);
+	        ulong bytesCopied = 0;
 
 	        if (retVal)
 	        {
@@ -128,7 +128,7 @@ namespace Lanrivel.Threads
 
                 // This value is all four bytes set to 0xFF, which is read as an empty slot rather
                 // than a length.
-                if (messageLength == 4294967295)
+                if (messageLength == uint.MaxValue)
                 {
                     // Corresponds to a empty page that shows up on the USB as F-F-F-F and (-1)
                     throw new Exception(Resource1.ErrorEmptyMessage);
@@ -148,9 +148,9 @@ namespace Lanrivel.Threads
 	        byteRx = new byte[USBDev.GetOutputReportByteLength()];
 
 	        originalLength = messageLength;
-	        // Holds exactly messageLength bytes; block_count indexes into it and never passes that
+	        // Holds exactly messageLength bytes; bytesCopied indexes into it and never passes that
 	        // size.
-	        fileByteStr = new byte[messageLength];
+	        fileBytes = new byte[messageLength];
 
             // Leaves the loop early on cancel; the check after the loop then turns that into an
             // exception instead of returning a partial buffer.
@@ -160,7 +160,7 @@ namespace Lanrivel.Threads
                 // No more than 254 data bytes per packet; for example, 600 bytes are read as 254 +
                 // 254 + 92.
                 uint dataSizeBytes = Math.Min(254, Convert.ToUInt32(messageLength));
-                retVal = ReadBMPacket((ulong)str_BlockAddr, dataSizeBytes, USBDev, maxWait);
+                retVal = ReadBMPacket(blockAddress, dataSizeBytes, USBDev, maxWait);
 		        // Only the first block has the stamp string written over it at STAMP_OFFSET before
 		        // it is copied into the file bytes.
 		        if (!firstPass)
@@ -174,9 +174,9 @@ namespace Lanrivel.Threads
 		        }
 		        for (int i = 0; i < dataSizeBytes; i++)
 		        {
-			        fileByteStr[block_count++] = byteRx[i];
+			        fileBytes[bytesCopied++] = byteRx[i];
 		        }
-		        str_BlockAddr += dataSizeBytes;
+		        blockAddress += dataSizeBytes;
 		        messageLength -= dataSizeBytes;
 
                 // The percentage inputs are cast to int, so a message longer than int.MaxValue
@@ -188,7 +188,7 @@ namespace Lanrivel.Threads
                 throw new Exception("Operation Cancelled");
             }
 
-	        return fileByteStr;
+	        return fileBytes;
         }
 
 
@@ -215,7 +215,7 @@ namespace Lanrivel.Threads
             NativeOverlapped unusedOv = new NativeOverlapped();
 
             // Prepare write buffer
-	        for (int i = 0; i < ReadBMPacketBytes.Length; i++)	// Setup Header 46-53
+	        for (int i = 0; i < ReadBMPacketBytes.Length; i++)
 	        {
                 byteTx[i + txByteCtr] = ReadBMPacketBytes[bytesRead++];
 	        }
@@ -224,13 +224,13 @@ namespace Lanrivel.Threads
 	        txByteCtr += bytesRead; //txByteCtr = 10 now
 
 	        // Setup Block Addresss
-	        byteTx[txByteCtr] = (Byte)((BMStartAddress & 0x00FF0000) >> 16);	// 54
+	        byteTx[txByteCtr] = (Byte)((BMStartAddress & 0x00FF0000) >> 16);
 	        writeBytesChecksum   += byteTx[txByteCtr++];
-	        byteTx[txByteCtr] = (Byte)((BMStartAddress & 0x0000FF00) >> 8);	// 55
+	        byteTx[txByteCtr] = (Byte)((BMStartAddress & 0x0000FF00) >> 8);
 	        writeBytesChecksum  += byteTx[txByteCtr++];
-	        byteTx[txByteCtr] = (Byte)((BMStartAddress & 0x000000FF));		// 56
+	        byteTx[txByteCtr] = (Byte)((BMStartAddress & 0x000000FF));
 	        writeBytesChecksum  += byteTx[txByteCtr++];
-	        byteTx[txByteCtr] = (Byte)(BMSize & 0xFF);						// 57
+	        byteTx[txByteCtr] = (Byte)(BMSize & 0xFF);
 	        writeBytesChecksum  += byteTx[txByteCtr++];
 
             // Byte 1 holds the payload length, which excludes the two header bytes.

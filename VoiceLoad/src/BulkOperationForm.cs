@@ -144,9 +144,9 @@ namespace VoiceLoad
         private void ShowReport()
         {
             int indexUsed = 0;
-            string messageLocation = string.Empty;
-            string succeeded = string.Empty;
-            string location = string.Empty;
+            string result = string.Empty;
+            string fileName = string.Empty;
+            string messageString = string.Empty;
             List<ListViewItem> successList = new List<ListViewItem>();
             foreach (Control c in panel1.Controls)
             {
@@ -154,12 +154,12 @@ namespace VoiceLoad
                 {
                     FileSelector selector = (FileSelector)c;
                     // The ref values are overwritten by each selector. Each row's columns are
-                    // location, succeeded and message location, in that order.
-                    selector.GetReportBack(ref indexUsed, ref messageLocation, ref succeeded, ref location);
+                    // message, file name and result, in that order.
+                    selector.GetReportBack(ref indexUsed, ref result, ref fileName, ref messageString);
                     ListViewItem item = new ListViewItem();
-                    item.Text = location;
-                    item.SubItems.Add(succeeded);
-                    item.SubItems.Add(messageLocation);
+                    item.Text = messageString;
+                    item.SubItems.Add(fileName);
+                    item.SubItems.Add(result);
                     successList.Add(item);
                 }
             }
@@ -181,7 +181,7 @@ namespace VoiceLoad
                 DoClose(0);
                 ToggleButtons(true);
             }
-            catch (Exception exc)
+            catch (Exception)
             {
                 MessageBox.Show("Bulk Operation completed, but the form was not updated successfully.");
             }
@@ -276,9 +276,9 @@ namespace VoiceLoad
                     // Saved files always have every flag set to false, so a saved configuration
                     // never runs by itself until it is edited.
                     writer.WriteElementString("Run", "false");
-                    writer.WriteElementString("Write", "false"); ;
-                    writer.WriteElementString("Read", "false"); ;
-                    writer.WriteElementString("CloseAfterRun", "false"); ;
+                    writer.WriteElementString("Write", "false");
+                    writer.WriteElementString("Read", "false");
+                    writer.WriteElementString("CloseAfterRun", "false");
                     // This reads keys 0 through Count-1 in order. The indexes returned by
                     // GetValues must cover exactly that range, or the lookup throws and the save
                     // is reported as failed.
@@ -380,7 +380,7 @@ namespace VoiceLoad
                         reader.Close();
                     }
                 }
-                catch (Exception exc)
+                catch (Exception)
                 {
                     MessageBox.Show("Invalid " + inConfigurationLocation);
                 }
@@ -412,12 +412,11 @@ namespace VoiceLoad
         {
             try
             {
-                // Despite its name, this flag is true when the slot list is usable. GetMessages
-                // sets it to false on a duplicate.
-                bool error = true;
-                List<MessageItem> fileMessages = GetMessages(ref error);
+                // GetMessages sets this to false on a duplicate.
+                bool worked = true;
+                List<MessageItem> fileMessages = GetMessages(ref worked);
 
-                if (error)
+                if (worked)
                 {
                     SuccessEvent = new Lanrivel.Lanrivel.ReportSuccessEvent(BulkOperationCompleted);
                     int timeout = 500;
@@ -428,7 +427,7 @@ namespace VoiceLoad
                     DoClose(1);
                 }
             }
-            catch (Exception exc)
+            catch (Exception)
             {
                 // DoClose comes before the message box so an unattended run exits without waiting
                 // for someone to press OK.
@@ -445,10 +444,10 @@ namespace VoiceLoad
         {
             try
             {
-                bool error = true;
-                List<MessageItem> fileMessages = GetMessages(ref error);
+                bool worked = true;
+                List<MessageItem> fileMessages = GetMessages(ref worked);
 
-                if (error)
+                if (worked)
                 {
                     SuccessEvent = new Lanrivel.Lanrivel.ReportSuccessEvent(BulkOperationCompleted);
                     int hangupWait = 500;
